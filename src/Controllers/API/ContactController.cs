@@ -1,0 +1,54 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Web.Http;
+using RenviFen.DBContext;
+using RenviFen.Models;
+using System.Net.Mail;
+
+
+namespace RenviFen.Controllers.API
+{
+    /// <summary>
+    /// API Controller to send contact messages by e-mail
+    /// </summary>
+    public class ContactController : BaseApiController
+    {
+        public HttpResponseMessage PostEmail(Email Message)
+        {
+            string From = "gallery.sender@mail.example";
+            string To = Message.EmailTo;
+            HttpResponseMessage response = new HttpResponseMessage();
+            if (ModelState.IsValid)
+            {
+                SmtpClient client = new SmtpClient();
+                client.Host = "smtp.gmail.com";
+                client.Port = 587;
+                client.UseDefaultCredentials = false;
+                client.EnableSsl = true;
+                client.DeliveryMethod = SmtpDeliveryMethod.Network;
+                client.Credentials = new System.Net.NetworkCredential(From, "SMTP_PASSWORD_PLACEHOLDER");
+                client.DeliveryMethod = SmtpDeliveryMethod.Network;
+                string Body = "Name: " + Message.Name + Environment.NewLine;
+                Body += "Phone #: " + Message.Phone + Environment.NewLine;
+                Body += "Email: " + Message.EmailAddress + Environment.NewLine;
+                Body += "Message: " + Message.Message;
+                client.Send(From, To, "Message From Photo-World User", Body);
+
+                response = new HttpResponseMessage
+                {
+
+                    Content = new ObjectContent<bool>(true, formatters.JsonFormatter),
+                    StatusCode = HttpStatusCode.OK
+                };
+            }
+            else
+            {
+                return Request.CreateResponse(HttpStatusCode.BadRequest, "Authentication Failed");
+            }
+
+
+            return response;
+        }
+    }
+}
