@@ -11,7 +11,7 @@ namespace RenviFen.Controllers
         public static string controllertype;
         public ApiController GetController(string type)
         {
-            switch (controllertype)
+            switch (type)
             {
                 case ("AUTH"):
                     {

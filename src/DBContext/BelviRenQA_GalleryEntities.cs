@@ -9,6 +9,7 @@ namespace RenviFen.DBContext
         public BelviRenQA_GalleryEntities()
             : base("name=BelviRenQA_GalleryEntities")
         {
+            this.Configuration.LazyLoadingEnabled = false;
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)

@@ -71,5 +71,8 @@ namespace RenviFen.DBContext
 
         [Display(Name = "Price")]
         public decimal Price { get; set; }
+
+        [Display(Name = "Picture File")]
+        public HttpPostedFileBase IMGFile { get; set; }
     }
 }

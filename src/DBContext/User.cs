@@ -42,4 +42,33 @@ namespace RenviFen.DBContext
 
     }
 
+    public class UserMetaData
+    {
+        [Display(Name = "First Name")]
+        [Required(ErrorMessage = "Please Enter First Name")]
+        public string FirstName { get; set; }
+
+        [Display(Name = "Middle Name")]
+        public string MiddleName { get; set; }
+
+        [Display(Name = "Last Name")]
+        [Required(ErrorMessage = "Please Enter Last Name")]
+        public string LastName { get; set; }
+
+        [Display(Name = "Email Address")]
+        [Required(ErrorMessage = "Please Enter Email Address")]
+        [EmailAddress(ErrorMessage = "Please Enter Valid Email Address")]
+        public string EmailAddress { get; set; }
+
+        [Display(Name = "Password")]
+        [Required(ErrorMessage = "Please Enter Password")]
+        [DataType(DataType.Password)]
+        public string Password { get; set; }
+
+        [Display(Name = "Confirm Password")]
+        [DataType(DataType.Password)]
+        [System.ComponentModel.DataAnnotations.Compare("Password", ErrorMessage = "Password and Confirm Password do not match.")]
+        public string ConfirmPassword { get; set; }
+    }
+
 }

@@ -70,7 +70,7 @@ namespace RenviFen.DataFacade
 
             if (Utility.isNumeric(SearchString))
             {
-                int SearchInt = Convert.ToInt16(SearchString);
+                int SearchInt = Convert.ToInt32(SearchString);
                 var powerRecords = db.Pictures.Where(pic => pic.PictureSizeH == SearchInt ||
                     pic.PictureSizeW == SearchInt || pic.Price == SearchInt).ToList<Picture>();
                 return records.Union(powerRecords).ToList();
@@ -123,7 +123,9 @@ namespace RenviFen.DataFacade
                 obj.UserID = UserID;
                 obj.DateUpdated = DateTime.Now;
                 obj.DatePurchased = DateTime.Now;
-                db.Entry(obj).State = EntityState.Modified;
+                db.UserPurchases.Attach(obj);
+                db.Entry(obj).Property(x => x.DatePurchased).IsModified = true;
+                db.Entry(obj).Property(x => x.DateUpdated).IsModified = true;
                 db.SaveChanges();
 
             }
@@ -159,6 +161,33 @@ namespace RenviFen.DataFacade
                 .FirstOrDefault();
 
             return UserId;
+        }
+        #endregion
+        #region AddGalleryType
+        public bool AddGalleryType(GalleryType GalleryTypeObj)
+        {
+            GalleryTypeObj.DateAdded = DateTime.Now;
+            db.GalleryTypes.Add(GalleryTypeObj);
+            db.SaveChanges();
+            return true;
+        }
+        #endregion
+        #region AddGallery
+        public bool AddGallery(Gallery GalleryObj)
+        {
+            GalleryObj.DateAdded = DateTime.Now;
+            db.Galleries.Add(GalleryObj);
+            db.SaveChanges();
+            return true;
+        }
+        #endregion
+        #region AddPicture
+        public bool AddPicture(Picture PictureObj)
+        {
+            PictureObj.DateAdded = DateTime.Now;
+            db.Pictures.Add(PictureObj);
+            db.SaveChanges();
+            return true;
         }
         #endregion
 

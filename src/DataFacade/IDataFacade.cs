@@ -26,5 +26,8 @@ namespace RenviFen.DataFacade
         /// Returns an int, so a caller needs another check to tell a missing email apart.
         /// </summary>
         int LoadUserIDByEmail(string EmailAddress);
+        bool AddGalleryType(GalleryType GalleryTypeObj);
+        bool AddGallery(Gallery GalleryObj);
+        bool AddPicture(Picture PictureObj);
     }
 }

@@ -22,8 +22,8 @@ namespace RenviFen.Controllers.API
             if (ModelState.IsValid)
             {
                 SmtpClient client = new SmtpClient();
-                client.Host = "smtp.gmail.com";
-                client.Port = 587;
+                client.Host = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"];
+                client.Port = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["SmtpPort"]);
                 client.UseDefaultCredentials = false;
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
