@@ -1,6 +1,4 @@
-using System.Net;
 using System.Net.Http;
-using System.Web.Http;
 using RenviFen.DBContext;
 
 namespace RenviFen.Controllers.API
@@ -12,30 +10,12 @@ namespace RenviFen.Controllers.API
     {
         public HttpResponseMessage PostLoginUser(LoginUser User)
         {
-            if (!ModelState.IsValid)
-            {
-                return Request.CreateResponse(HttpStatusCode.BadRequest, "Authentication Failed");
-            }
-            LoginUser result = DataFacadeObj.Login(User);
-            return new HttpResponseMessage
-            {
-                Content = new ObjectContent<LoginUser>(result, formatters.JsonFormatter),
-                StatusCode = HttpStatusCode.OK
-            };
+            return JsonAnswer(() => DataFacadeObj.Login(User));
         }
 
         public HttpResponseMessage PostRegisterUser(User UserObj)
         {
-            if (!ModelState.IsValid)
-            {
-                return Request.CreateResponse(HttpStatusCode.BadRequest, "Authentication Failed");
-            }
-            bool result = DataFacadeObj.Register(UserObj);
-            return new HttpResponseMessage
-            {
-                Content = new ObjectContent<bool>(result, formatters.JsonFormatter),
-                StatusCode = HttpStatusCode.OK
-            };
+            return JsonAnswer(() => DataFacadeObj.Register(UserObj));
         }
     }
 }

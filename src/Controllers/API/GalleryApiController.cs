@@ -1,4 +1,3 @@
-using System.Net;
 using System.Net.Http;
 using RenviFen.DBContext;
 
@@ -11,26 +10,17 @@ namespace RenviFen.Controllers.API
     {
         public HttpResponseMessage PostGalleryType(GalleryType GalleryTypeObj)
         {
-            return BoolResponse(ModelState.IsValid && DataFacadeObj.AddGalleryType(GalleryTypeObj));
+            return JsonAnswer(() => DataFacadeObj.AddGalleryType(GalleryTypeObj));
         }
 
         public HttpResponseMessage PostGallery(Gallery GalleryObj)
         {
-            return BoolResponse(ModelState.IsValid && DataFacadeObj.AddGallery(GalleryObj));
+            return JsonAnswer(() => DataFacadeObj.AddGallery(GalleryObj));
         }
 
         public HttpResponseMessage PostPicture(Picture PictureObj)
         {
-            return BoolResponse(ModelState.IsValid && DataFacadeObj.AddPicture(PictureObj));
-        }
-
-        private HttpResponseMessage BoolResponse(bool result)
-        {
-            return new HttpResponseMessage
-            {
-                Content = new ObjectContent<bool>(result, formatters.JsonFormatter),
-                StatusCode = result ? HttpStatusCode.OK : HttpStatusCode.BadRequest
-            };
+            return JsonAnswer(() => DataFacadeObj.AddPicture(PictureObj));
         }
     }
 }
