@@ -47,6 +47,8 @@ public class SiteTests(Site site) : IClassFixture<Site>
         Assert.Contains("You are successfully registered", registered);
         Assert.Contains("/Auth/ViewLogin", registered);
         Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM User WHERE DateAdded IS NULL"));
+        Assert.Equal("This email address is already registered, try another one!", Register(Browser(), "Ann", "ANN@test.example", "other1"));
+        Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM User WHERE EmailAddress LIKE \"ann@test.example\""));
 
         Assert.Contains("Welcome <b>Ann</b>!", LogIn(user, "ANN@Test.example", "secret1"));
         string home = Get(user, "");
@@ -56,6 +58,9 @@ public class SiteTests(Site site) : IClassFixture<Site>
 
         var answer = user.PostAsJsonAsync("api/AuthApi/PostLoginUser", new { EmailAddress = "ann@test.example", Password = "secret1" }).Result;
         Assert.Equal("Ann", answer.Content.ReadFromJsonAsync<JsonElement>().Result.GetProperty("FirstName").GetString());
+
+        user.PostAsJsonAsync("api/AuthApi/PostRegisterUser", new { FirstName = "<i>Al</i>", LastName = "T", EmailAddress = "al@test.example", Password = "pass1", ConfirmPassword = "pass1" }).Wait();
+        Assert.Contains("Welcome <b>&lt;i&gt;Al&lt;/i&gt;</b>!", LogIn(Browser(), "al@test.example", "pass1"));
     }
 
     [Fact]
@@ -64,6 +69,8 @@ public class SiteTests(Site site) : IClassFixture<Site>
         var user = Browser();
         Register(user, "Bob", "bob@test.example", "right1");
         Assert.Equal("Wrong Info entered, try again!", LogIn(user, "bob@test.example", "Right1"));
+        Assert.Equal("Wrong Info entered, try again!", LogIn(user, "", ""));
+        Assert.Equal("Wrong Info entered, try again!", LogIn(user, AdminUserName, ""));
         Assert.Contains("Login/Register", Get(user, ""));
     }
 
@@ -149,6 +156,8 @@ public class SiteTests(Site site) : IClassFixture<Site>
         string id = site.Sql("SELECT MAX(PictureID) FROM Picture");
         var user = Browser();
         Assert.Contains("Login/Register to Download Picture", Get(user, $"Common/ShowDownloadImage/{id}"));
+        Assert.Equal("/Auth/ViewLogin", user.GetAsync($"Common/DownloadImage/{id}").Result.Headers.Location.OriginalString);
+        Assert.Equal("0", site.Sql($"SELECT COUNT(*) FROM ItemPurchase WHERE PictureID = {id}"));
         Register(user, "Dee", "dee@test.example", "pass1");
         LogIn(user, "dee@test.example", "pass1");
         Assert.Contains($"DownloadPicture({id})", Get(user, $"Common/ShowDownloadImage/{id}"));
@@ -181,9 +190,10 @@ public class SiteTests(Site site) : IClassFixture<Site>
     [Fact]
     public void ContactMessageIsSentToTheMailServer()
     {
-        Assert.Equal("Successfully sent message to: owner@test.example", Post(Browser(), "Common/SendEmail", Message));
+        Assert.Equal("Successfully sent message to: contact@renvifen.example", Post(Browser(), "Common/SendEmail", Message));
         string mail = File.ReadAllText(Assert.Single(Directory.GetFiles(site.Run + "/smtp/mail/new")));
-        Assert.Contains("X-RcptTo: owner@test.example", mail);
+        Assert.Contains("X-RcptTo: contact@renvifen.example", mail);
+        Assert.DoesNotContain("owner@test.example", mail);
         Assert.Contains("Subject: Message From Photo-World User", mail);
         Assert.Contains("Name: Fay\r\nPhone #: (555) 123-4567\r\nEmail: fay@test.example\r\nMessage: Hello gallery", mail.ReplaceLineEndings("\r\n"));
     }

@@ -25,11 +25,11 @@ namespace RenviFen.Controllers
                 SessionObj.FullName =string.IsNullOrEmpty(ResultUser.MiddleName)? string.Format("{0} {1}", ResultUser.FirstName, ResultUser.LastName):
                     string.Format("{0} {1} {2}", ResultUser.FirstName, ResultUser.MiddleName, ResultUser.LastName);
 
-                ResultScript = "Welcome <b>" + ResultUser.FirstName + "</b>! <br><br>You are successfully logged in and can <b style='color:green'>Download Pictures</b> now." +
+                ResultScript = "Welcome <b>" + HttpUtility.HtmlEncode(ResultUser.FirstName) + "</b>! <br><br>You are successfully logged in and can <b style='color:green'>Download Pictures</b> now." +
                     "<a href=" + @Url.Content("~/Home/Index") + "> Go to Home Page</a> ";
             }
-            else if(User.EmailAddress.ToUpper().Equals(System.Configuration.ConfigurationManager.AppSettings["AdminUserName"].ToUpper()) 
-                    && User.Password.Equals(System.Configuration.ConfigurationManager.AppSettings["AdminPassword"]))
+            else if((User.EmailAddress ?? "").ToUpper().Equals(System.Configuration.ConfigurationManager.AppSettings["AdminUserName"].ToUpper()) 
+                    && (User.Password ?? "").Equals(System.Configuration.ConfigurationManager.AppSettings["AdminPassword"]))
             {
                 //if this person is admin, login and save in session
                 SessionObj.EmailAddress = User.EmailAddress;
@@ -52,6 +52,10 @@ namespace RenviFen.Controllers
         {
             API.AuthApiController AuthCon = new API.AuthApiController();
             bool ResultUser = AuthCon.PostRegisterUser(UserObj).Content.ReadAsAsync<bool>().Result;
+            if (!ResultUser)
+            {
+                return Content("This email address is already registered, try another one!", "text/html");
+            }
 
             return Content("You are successfully registered, please <a href=" + 
                 @Url.Content("~/Auth/ViewLogin") + ">Login Here</a>.", "text/html");
@@ -119,7 +123,7 @@ namespace RenviFen.Controllers
           
             IList<Picture> SearchResult = API.GetAdvancedSearch(SearchParam, SearchType.GALLERY).Content.
                 ReadAsAsync<IList<Picture>>().Result;
-            return PartialView("_ImageGallery", SearchResult.Count > 30 ? SearchResult.Take(30).OrderByDescending(a => a.DateAdded).ToList() :
+            return PartialView("_ImageGallery", SearchResult.Count > 30 ? SearchResult.OrderByDescending(a => a.DateAdded).Take(30).ToList() :
                 SearchResult);
 
         }
@@ -130,7 +134,7 @@ namespace RenviFen.Controllers
             {
                 API.ContactController AuthCon = new API.ContactController();
                 bool ResultUser = AuthCon.PostEmail(EmailMessage).Content.ReadAsAsync<bool>().Result;
-                return Content("Successfully sent message to: " + EmailMessage.EmailTo, "text/html");
+                return Content("Successfully sent message to: " + System.Configuration.ConfigurationManager.AppSettings["ContactEmailTo"], "text/html");
             }
             catch(Exception e)
             {
@@ -151,7 +155,7 @@ namespace RenviFen.Controllers
             {
                 ResultScript += "<div style='text-align:center'><a href=" + 
                     @Url.Content("~/Auth/ViewLogin") + 
-                    " class='btn btn-success btn-sm small'><i class='glyphicon glyphicon-user'></i> Login/Register to Download Picture</button></div>";
+                    " class='btn btn-success btn-sm small'><i class='glyphicon glyphicon-user'></i> Login/Register to Download Picture</a></div>";
             }
 
             return Content(ResultScript, "text/html");
@@ -159,6 +163,10 @@ namespace RenviFen.Controllers
 
         public virtual ActionResult DownloadImage(int id)
         {
+            if (string.IsNullOrEmpty(SessionObj.EmailAddress))
+            {
+                return RedirectToAction("ViewLogin", "Auth");
+            }
             API.PictureController API = new API.PictureController(); ;
             Picture pic = API.LoadPictureByID(id).Content.ReadAsAsync<Picture>().Result;
             API.SaveDownloadedPicture(pic.PictureID, API.LoadUserIDByEmail(SessionObj.EmailAddress).Content.ReadAsAsync<int>().Result);

@@ -1,10 +1,11 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace RenviFen.DBContext
 {
     /// <summary>
-    /// Card numbers and CCV are held as int, so values above 2,147,483,647 or with leading zeros
-    /// cannot be stored as entered.
+    /// Card numbers and CCV are held as text, so 16 digits and leading zeros stay as entered;
+    /// the CCV is never stored.
     /// </summary>
     public class Payment
     {
@@ -12,8 +13,9 @@ namespace RenviFen.DBContext
         public int UserID { get; set; }
         public string CardHolderName { get; set; }
         public string CardType { get; set; }
-        public int CardNum { get; set; }
-        public int CCV { get; set; }
+        public string CardNum { get; set; }
+        [NotMapped]
+        public string CCV { get; set; }
         public int ExpiryMonth { get; set; }
         public int ExpiryYear { get; set; }
         public DateTime? DateAdded { get; set; }

@@ -36,6 +36,10 @@ namespace RenviFen.DataFacade
         #region Register
         public bool Register(User Userobj)
         {
+            if (db.Users.Any(usr => usr.EmailAddress.ToUpper().Equals(Userobj.EmailAddress.ToUpper())))
+            {
+                return false;
+            }
             Userobj.DateAdded = DateTime.Now;
             db.Users.Add(Userobj);
             db.SaveChanges();

@@ -26,12 +26,5 @@ namespace RenviFen.Models
         [Required(ErrorMessage = "Please Enter Breif Message")]
         public string Message { get; set; }
 
-        /// <summary>
-        /// Lets the sender pick the recipient; the label marks it for testing.
-        /// </summary>
-        [Display(Name = "Email to: (For Testing Only)")]
-        [Required(ErrorMessage = "Please Enter Email to.")]
-        public string EmailTo { get; set; }
-
     }
 }

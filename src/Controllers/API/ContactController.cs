@@ -17,7 +17,7 @@ namespace RenviFen.Controllers.API
         public HttpResponseMessage PostEmail(Email Message)
         {
             string From = "gallery.sender@mail.example";
-            string To = Message.EmailTo;
+            string To = System.Configuration.ConfigurationManager.AppSettings["ContactEmailTo"];
             HttpResponseMessage response = new HttpResponseMessage();
             if (ModelState.IsValid)
             {
@@ -27,7 +27,7 @@ namespace RenviFen.Controllers.API
                 client.UseDefaultCredentials = false;
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
-                client.Credentials = new System.Net.NetworkCredential(From, "SMTP_PASSWORD_PLACEHOLDER");
+                client.Credentials = new System.Net.NetworkCredential(From, System.Configuration.ConfigurationManager.AppSettings["SmtpPassword"]);
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 string Body = "Name: " + Message.Name + Environment.NewLine;
                 Body += "Phone #: " + Message.Phone + Environment.NewLine;
