@@ -17,8 +17,7 @@ namespace RenviFen.DataFacade
         #region Login
         public LoginUser Login(LoginUser Userobj)
         {
-            LoginUser UserDetails;
-            UserDetails = db.Users.Where(usr => usr.EmailAddress.ToUpper().Equals(Userobj.EmailAddress.ToUpper())
+            return db.Users.Where(usr => usr.EmailAddress.ToUpper().Equals(Userobj.EmailAddress.ToUpper())
                     && (usr.Password.Equals(Userobj.Password))).Select(
                     x =>
                 new LoginUser
@@ -30,7 +29,6 @@ namespace RenviFen.DataFacade
 
 
                 }).FirstOrDefault();
-            return UserDetails;
         }
         #endregion
         #region Register
@@ -75,9 +73,9 @@ namespace RenviFen.DataFacade
             if (Utility.isNumeric(SearchString))
             {
                 int SearchInt = Convert.ToInt32(SearchString);
-                var powerRecords = db.Pictures.Where(pic => pic.PictureSizeH == SearchInt ||
+                var numericRecords = db.Pictures.Where(pic => pic.PictureSizeH == SearchInt ||
                     pic.PictureSizeW == SearchInt || pic.Price == SearchInt).ToList<Picture>();
-                return records.Union(powerRecords).ToList();
+                return records.Union(numericRecords).ToList();
             }
             return records;
         }
@@ -85,41 +83,37 @@ namespace RenviFen.DataFacade
         #region GetGalleryName
         public IEnumerable<SelectListItem> GetGalleryName(int GalleryTypeID)
         {
-            var PlayerNameslist = db.Galleries.Where(z => z.GalleryTypeID.Equals(GalleryTypeID)).Select(x =>
+            return db.Galleries.Where(z => z.GalleryTypeID.Equals(GalleryTypeID)).Select(x =>
                                        new SelectListItem
                                        {
                                            Value = x.GalleryID.ToString(),
                                            Text = x.GalleryName
 
                                        });
-            return PlayerNameslist;
         }
         #endregion
         #region GetGalleryTypeName
         public IEnumerable<SelectListItem> GetGalleryTypeName()
         {
-            var PlayerNameslist = db.GalleryTypes.Select(x =>
+            return db.GalleryTypes.Select(x =>
                                        new SelectListItem
                                        {
                                            Value = x.GalleryTypeID.ToString(),
                                            Text = x.GalleryTypeName
 
                                        });
-            return PlayerNameslist;
         }
         #endregion
         #region LoadPictureByID
         public Picture LoadPictureByID(int ID)
         {
-            var gallery = db.Pictures.Where(x => x.PictureID.Equals(ID)).FirstOrDefault();
-            return gallery;
+            return db.Pictures.Where(x => x.PictureID.Equals(ID)).FirstOrDefault();
         }
         #endregion
         #region SaveDownloadedPicture
         public bool SaveDownloadedPicture(int PictureID, int UserID)
         {
-            int PurchaseID = 0;
-            PurchaseID = db.UserPurchases.Where(x => x.UserID.Equals(UserID)).Select(p => p.PurchaseID).FirstOrDefault();
+            int PurchaseID = db.UserPurchases.Where(x => x.UserID.Equals(UserID)).Select(p => p.PurchaseID).FirstOrDefault();
             if (PurchaseID > 0)
             {
                 UserPurchase obj = new UserPurchase();
@@ -161,10 +155,8 @@ namespace RenviFen.DataFacade
         #region LoadUserIDByEmail
         public int LoadUserIDByEmail(string EmailAddress)
         {
-            var UserId = db.Users.Where(x => x.EmailAddress.ToLower().Trim().Equals(EmailAddress.ToLower().Trim())).Select(id => id.UserID)
+            return db.Users.Where(x => x.EmailAddress.ToLower().Trim().Equals(EmailAddress.ToLower().Trim())).Select(id => id.UserID)
                 .FirstOrDefault();
-
-            return UserId;
         }
         #endregion
         #region AddGalleryType
