@@ -28,7 +28,6 @@ namespace RenviFen.Controllers.API
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 client.Credentials = new System.Net.NetworkCredential(From, System.Configuration.ConfigurationManager.AppSettings["SmtpPassword"]);
-                client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 string Body = "Name: " + Message.Name + Environment.NewLine;
                 Body += "Phone #: " + Message.Phone + Environment.NewLine;
                 Body += "Email: " + Message.EmailAddress + Environment.NewLine;
