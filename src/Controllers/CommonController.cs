@@ -26,7 +26,7 @@ namespace RenviFen.Controllers
                     string.Format("{0} {1} {2}", ResultUser.FirstName, ResultUser.MiddleName, ResultUser.LastName);
 
                 ResultScript = "Welcome <b>" + HttpUtility.HtmlEncode(ResultUser.FirstName) + "</b>! <br><br>You are successfully logged in and can <b style='color:green'>Download Pictures</b> now." +
-                    "<a href=" + @Url.Content("~/Home/Index") + "> Go to Home Page</a> ";
+                    "<a href=" + Url.Content("~/Home/Index") + "> Go to Home Page</a> ";
             }
             else if((User.EmailAddress ?? "").ToUpper().Equals(System.Configuration.ConfigurationManager.AppSettings["AdminUserName"].ToUpper()) 
                     && (User.Password ?? "").Equals(System.Configuration.ConfigurationManager.AppSettings["AdminPassword"]))
@@ -36,7 +36,7 @@ namespace RenviFen.Controllers
                 SessionObj.FullName = "Administrator";
                 SessionObj.isAdmin = true;
                 ResultScript = "You are Logged In as Administrator!. Click below link to Manage Gallery Types, Galleries and Pictures: "
-                    +"<a href=" + @Url.Content("~/Gallery/Admin") + ">Manage Admin Content</a> ";
+                    +"<a href=" + Url.Content("~/Gallery/Admin") + ">Manage Admin Content</a> ";
             }
             else
             {
@@ -51,14 +51,14 @@ namespace RenviFen.Controllers
         public ActionResult RegisterUser(RenviFen.DBContext.User UserObj)
         {
             API.AuthApiController AuthCon = new API.AuthApiController();
-            bool ResultUser = AuthCon.PostRegisterUser(UserObj).Content.ReadAsAsync<bool>().Result;
-            if (!ResultUser)
+            bool Registered = AuthCon.PostRegisterUser(UserObj).Content.ReadAsAsync<bool>().Result;
+            if (!Registered)
             {
                 return Content("This email address is already registered, try another one!", "text/html");
             }
 
             return Content("You are successfully registered, please <a href=" + 
-                @Url.Content("~/Auth/ViewLogin") + ">Login Here</a>.", "text/html");
+                Url.Content("~/Auth/ViewLogin") + ">Login Here</a>.", "text/html");
         }
 
         public ActionResult ViewGallery()
@@ -132,8 +132,8 @@ namespace RenviFen.Controllers
         {
             try
             {
-                API.ContactController AuthCon = new API.ContactController();
-                bool ResultUser = AuthCon.PostEmail(EmailMessage).Content.ReadAsAsync<bool>().Result;
+                API.ContactController ContactCon = new API.ContactController();
+                bool Sent = ContactCon.PostEmail(EmailMessage).Content.ReadAsAsync<bool>().Result;
                 return Content("Successfully sent message to: " + System.Configuration.ConfigurationManager.AppSettings["ContactEmailTo"], "text/html");
             }
             catch(Exception e)
@@ -154,7 +154,7 @@ namespace RenviFen.Controllers
             else
             {
                 ResultScript += "<div style='text-align:center'><a href=" + 
-                    @Url.Content("~/Auth/ViewLogin") + 
+                    Url.Content("~/Auth/ViewLogin") + 
                     " class='btn btn-success btn-sm small'><i class='glyphicon glyphicon-user'></i> Login/Register to Download Picture</a></div>";
             }
 
@@ -167,7 +167,7 @@ namespace RenviFen.Controllers
             {
                 return RedirectToAction("ViewLogin", "Auth");
             }
-            API.PictureController API = new API.PictureController(); ;
+            API.PictureController API = new API.PictureController();
             Picture pic = API.LoadPictureByID(id).Content.ReadAsAsync<Picture>().Result;
             API.SaveDownloadedPicture(pic.PictureID, API.LoadUserIDByEmail(SessionObj.EmailAddress).Content.ReadAsAsync<int>().Result);
 
